@@ -21,6 +21,13 @@ namespace Brarovo.Front.Api.WebServer
 		}
 
 		/// <summary>
+		/// How long the server may take to send a response and to receive a request.
+		/// </summary>
+		public System.TimeSpan SendTimeout { get; set; }
+
+		public System.TimeSpan ReceiveTimeout { get; set; }
+
+		/// <summary>
 		/// An https base address needs Transport security on the binding; otherwise the binding
 		/// stays plain HTTP and does not match the address.
 		/// </summary>
@@ -31,6 +38,8 @@ namespace Brarovo.Front.Api.WebServer
 				httpBinding.Security.Mode = HttpBindingSecurityMode.Transport;
 			}
 
+			httpBinding.SendTimeout = SendTimeout;
+			httpBinding.ReceiveTimeout = ReceiveTimeout;
 			return base.OnConfigureBinding(httpBinding);
 		}
 	}

@@ -8,13 +8,14 @@ using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using System.Web.Http.SelfHost;
-using System.Web.OData.Extensions;
-using System.Web.OData.Formatter;
+using Microsoft.AspNet.OData.Extensions;
+using Microsoft.AspNet.OData.Formatter;
+using Microsoft.OData;
+using Microsoft.OData.UriParser;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Brarovo.Front.Api.Attributes;
 using Brarovo.Front.Api.Data.Common;
-using Brarovo.Front.Api.UI;
 using Brarovo.Front.Api.WebServer.Auth;
 using Brarovo.Front.Api.WebServer.Data;
 using Brarovo.Front.Api.WebServer.Repository;
@@ -61,7 +62,8 @@ namespace Brarovo.Front.Api.WebServer
 				SendTimeout = Properties.Settings.Default.SendTimeout,
 				ReceiveTimeout = Properties.Settings.Default.ReceiveTimeout
 			};
-			config.EnableEnumPrefixFree(true);
+			config.Count().Filter().OrderBy().Expand().Select().MaxTop(null);
+			config.EnableDependencyInjection(b => b.AddService<ODataUriResolver>(ServiceLifetime.Singleton, sp => new StringAsEnumResolver()));
 			var allowOrigin = Properties.Settings.Default.AccessControlAllowOrigin;
 			// Credentials are turned off for a "*" origin, because browsers reject credentialed
 			// responses that carry a wildcard origin. A null setting does not count as "*".

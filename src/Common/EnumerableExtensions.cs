@@ -41,5 +41,18 @@ namespace Brarovo.Front.Api.WebServer.Common
 				}
 			}
 		}
+
+		/// <summary>
+		/// The same join, with each pair projected by <paramref name="resultSelector"/>.
+		/// </summary>
+		public static IEnumerable<TResult> LeftOuterJoin<TOuter, TInner, TKey, TResult>(
+			this IEnumerable<TOuter> outer,
+			IEnumerable<TInner> inner,
+			Func<TOuter, TKey> outerKeySelector,
+			Func<TInner, TKey> innerKeySelector,
+			Func<Pair<TOuter, Maybe<TInner>>, TResult> resultSelector)
+		{
+			return outer.LeftOuterJoin(inner, outerKeySelector, innerKeySelector).Select(resultSelector);
+		}
 	}
 }

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Web.Http;
-using System.Web.OData;
+using Microsoft.AspNet.OData;
 
 using Brarovo.Front.Api.WebServer.Data;
 using Brarovo.Front.Api.WebServer.Repository;

@@ -18,6 +18,11 @@ namespace Brarovo.Front.Api.WebServer.Data
         /// <summary>
         /// Доставка самовывоз
         /// </summary>
-        DeliveryByClient
+        DeliveryByClient,
+
+        /// <summary>
+        /// Тип заказа не задан.
+        /// </summary>
+        None
     }
 }

@@ -55,6 +55,7 @@ namespace Brarovo.Front.Api.WebServer.Repository
             var items = data.Values.ToArray();
 
             var fileName = System.IO.Path.Combine(PluginContext.Integration.GetDataStorageDirectoryPath(), StorageRepository.fileName);
+            File.WriteAllText(fileName, JsonConvert.SerializeObject(items));
         }
 
         internal void AddOrUpdate(StorageData item)
@@ -62,6 +63,7 @@ namespace Brarovo.Front.Api.WebServer.Repository
             // Local time is stamped on every write; RemoveOutdatedData compares against it.
             item.LastUpdate = DateTime.Now;
             data.AddOrUpdate(item.KitchenOrderId, item, (_, __) => item);
+            Save();
         }
 
         internal StorageData GetData(Guid kitchenOrderId)
@@ -85,6 +87,7 @@ namespace Brarovo.Front.Api.WebServer.Repository
             {
                 data.TryRemove(key, out _);
             }
+            Save();
         }
 
     }
