@@ -4,6 +4,7 @@ using System.IO;
 using System.Net.Http;
 using System.Reactive.Disposables;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.Terminal;
@@ -24,6 +25,16 @@ namespace Tests
 	{
 		public const string BaseAddress = "http://127.0.0.1:9042/";
 
+		/// <summary>
+		/// Under Mono each stopped server leaves receive threads of the self-host's transport blocked
+		/// in the thread pool, which then starves; a larger pool keeps the many starts here apart.
+		/// </summary>
+		static Host()
+		{
+			ThreadPool.SetMaxThreads(1000, 1000);
+			ThreadPool.SetMinThreads(500, 500);
+		}
+
 		public Host() : this(Path.Combine(Path.GetTempPath(), "backend-tests", Guid.NewGuid().ToString()))
 		{
 		}
@@ -41,7 +52,10 @@ namespace Tests
 		public TerminalOperationService Operations { get; }
 		public WebServerPlugin Plugin { get; }
 		public string ShutdownReason { get; private set; }
-		public HttpClient Client { get; } = new HttpClient { BaseAddress = new Uri(BaseAddress) };
+		/// <summary>
+		/// A new connection for each request, so that none is reused from a server that has stopped.
+		/// </summary>
+		public HttpClient Client { get; } = new HttpClient { BaseAddress = new Uri(BaseAddress), DefaultRequestHeaders = { ConnectionClose = true } };
 
 		/// <summary>
 		/// The slot table of the running plug-in, as a granted licence would fill it.
