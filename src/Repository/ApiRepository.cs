@@ -22,7 +22,7 @@ namespace Brarovo.Front.Api.WebServer.Repository
 			Operations.GetOrders().Select(o => Order.ConvertFrom(o, Operations, request)).ToList();
 
 		public Order GetOrderById(Guid id, HttpRequestMessage request) =>
-			Order.ConvertFrom(Operations.GetOrders().FirstOrDefault(o => o.Id == id), Operations, request);
+			Order.ConvertFrom(FindOrder(id), Operations, request);
 
 		/// <summary>
 		/// Deliveries are the terminal's orders that are delivery orders.
@@ -126,10 +126,10 @@ namespace Brarovo.Front.Api.WebServer.Repository
 		}
 
 		public string GetOrderExternalData(Guid orderId, string key, HttpRequestMessage request) =>
-			GetExternalData(Operations.GetOrders().FirstOrDefault(o => o.Id == orderId)?.Id, key);
+			GetExternalData(FindOrder(orderId)?.Id, key);
 
 		public IEnumerable<KeyValuePair<string, string>> GetOrderAllExternalData(Guid orderId, bool isPublicOnly, HttpRequestMessage request) =>
-			GetAllExternalData(Operations.GetOrders().FirstOrDefault(o => o.Id == orderId)?.Id, isPublicOnly);
+			GetAllExternalData(FindOrder(orderId)?.Id, isPublicOnly);
 
 		public string GetKitchenOrderExternalData(Guid kitchenOrderId, string key, HttpRequestMessage request) =>
 			GetExternalData(FindKitchenOrder(kitchenOrderId)?.Id, key);
@@ -142,6 +142,9 @@ namespace Brarovo.Front.Api.WebServer.Repository
 
 		public IEnumerable<KeyValuePair<string, string>> GetKitchenOrderItemAllExternalData(Guid kitchenOrderId, Guid kitchenOrderItemId, bool isPublicOnly, HttpRequestMessage request) =>
 			GetAllExternalData(FindKitchenOrderItem(kitchenOrderId, kitchenOrderItemId)?.Id, isPublicOnly);
+
+		private static IOrder FindOrder(Guid id) =>
+			Operations.GetOrders().FirstOrDefault(o => o.Id == id);
 
 		private static IKitchenOrder FindKitchenOrder(Guid id) =>
 			Operations.GetKitchenOrders().FirstOrDefault(o => o.Id == id);

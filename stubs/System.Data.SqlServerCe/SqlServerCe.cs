@@ -26,19 +26,16 @@ namespace System.Data.SqlServerCe
 
 		public bool PersistSecurityInfo
 		{
-			get => TryGetValue("Persist Security Info", out var value) && Convert.ToBoolean(value);
 			set => this["Persist Security Info"] = value;
 		}
 
 		public string FileMode
 		{
-			get => TryGetValue("File Mode", out var value) ? (string)value : null;
 			set => this["File Mode"] = value;
 		}
 
 		public int FlushInterval
 		{
-			get => TryGetValue("Flush Interval", out var value) ? Convert.ToInt32(value) : 10;
 			set => this["Flush Interval"] = value;
 		}
 	}
@@ -71,10 +68,6 @@ namespace System.Data.SqlServerCe
 	public sealed class SqlCeConnection : DbConnection
 	{
 		private string connectionString;
-
-		public SqlCeConnection() : this(null)
-		{
-		}
 
 		public SqlCeConnection(string connectionString)
 		{
