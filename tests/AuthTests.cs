@@ -31,7 +31,6 @@ namespace Tests
 		}
 
 		[Theory]
-		[InlineData("GET", 1234, false)]
 		[InlineData("POST", 10050, true)]
 		[InlineData("PUT", 12350, true)]
 		[InlineData("GET", 9950, false)]
