@@ -3,6 +3,7 @@ using System.Data.SqlServerCe;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Web.Http;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.WebServer.Auth;
 using Xunit;
@@ -132,6 +133,26 @@ namespace Tests
 
 			using (var host = new Host(dataFolder))
 			{
+				Assert.Equal(0, SlotRows(host));
+				Assert.Empty(host.Slots);
+			}
+		}
+
+		[Fact]
+		public void Logins_and_logouts_at_the_same_time_take_turns_on_the_slot_database()
+		{
+			using (var host = new Host())
+			{
+				var placed = Enumerable.Range(0, 500).Select(_ => host.PlaceSlot()).ToArray();
+				var answers = Enumerable.Range(0, 1000).AsParallel().WithDegreeOfParallelism(32).Select(i =>
+				{
+					var request = new HttpRequestMessage();
+					request.SetConfiguration(new HttpConfiguration());
+					try { return i % 2 == 0 ? LoginController.Slots.Login(2050, request).StatusCode : LoginController.Slots.Logout(placed[i / 2], request).StatusCode; }
+					catch (HttpResponseException e) { return e.Response.StatusCode; }
+				}).ToArray();
+				Assert.Equal(500, answers.Count(a => a == HttpStatusCode.Forbidden));
+				Assert.Equal(500, answers.Count(a => a == HttpStatusCode.OK));
 				Assert.Equal(0, SlotRows(host));
 				Assert.Empty(host.Slots);
 			}

@@ -25,6 +25,8 @@ namespace Brarovo.Front.Api.WebServer.Auth {
 		const int ModuleIdMinValue = 10000;
 
 		readonly IDbConnection connection;
+		// The one connection is not thread-safe: requests and the expiry timer take turns on it.
+		readonly object connectionLock = new object();
 		readonly ConcurrentDictionary<Guid, SlotWithStart> slots = new ConcurrentDictionary<Guid, SlotWithStart>();
 		readonly RNGCryptoServiceProvider randgen = new RNGCryptoServiceProvider();
 		readonly IDisposable clearSlotsByTimer;
@@ -102,6 +104,7 @@ namespace Brarovo.Front.Api.WebServer.Auth {
 		void ReleaseSlots(SlotWithStart[] slotsToRelease)
 		{
 			if (slotsToRelease.Length == 0) return;
+			lock (connectionLock)
 			using (var context = new SlotsDataContext(connection))
 			{
 				ReleaseSlots(slotsToRelease, context);
@@ -145,6 +148,7 @@ namespace Brarovo.Front.Api.WebServer.Auth {
 			// restart even if the process stops right after acquiring.
 			var slot = new Slot { ClientId = clientId, ModuleId = moduleId };
 
+			lock (connectionLock)
 			using (var context = new SlotsDataContext(connection)) {
 				context.Slots.InsertOnSubmit(slot);
 				context.SubmitChanges();
@@ -157,6 +161,7 @@ namespace Brarovo.Front.Api.WebServer.Auth {
 			} catch (InsufficientLicenseException licenseException) {
 				// If acquisition fails, the row inserted above is attached to a new context and
 				// deleted, leaving no orphaned row.
+				lock (connectionLock)
 				using (var context = new SlotsDataContext(connection)) {
 					context.Slots.Attach(slot);
 					context.Slots.DeleteOnSubmit(slot);
@@ -215,6 +220,7 @@ namespace Brarovo.Front.Api.WebServer.Auth {
 			// CheckClient rejects the key.
 			slots.TryRemove(clientId, out _);
 
+			lock (connectionLock)
 			using (var context = new SlotsDataContext(connection)) {
 				var slotForLogout = context.Slots.SingleOrDefault(s => s.ClientId == clientId);
 				if (slotForLogout != null) context.Slots.DeleteOnSubmit(slotForLogout);
@@ -248,16 +254,18 @@ namespace Brarovo.Front.Api.WebServer.Auth {
 		}
 
 		public void Dispose() {
+			// The timer stops first, so that no new tick starts once the connection is closed.
+			clearSlotsByTimer.Dispose();
+
 			// Active slots are released before the connection is closed, because the release needs
 			// it.
 			ReleaseSlots(slots.Values.ToArray());
 
+			lock (connectionLock)
 			if (connection != null) {
 				if (connection.State == ConnectionState.Open) connection.Close();
 				connection.Dispose();
 			}
-
-			clearSlotsByTimer.Dispose();
 		}
 	}
 }

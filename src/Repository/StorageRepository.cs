@@ -41,10 +41,11 @@ namespace Brarovo.Front.Api.WebServer.Repository
                     (JsonConvert.DeserializeObject<StorageData[]>(System.IO.File.ReadAllText(filePath)) ??
                     new StorageData[] { }).ToDictionary(o => o.KitchenOrderId));
             }
-            catch
+            catch (Exception e)
             {
-                // Any read or parse failure drops the stored content and starts from an empty
-                // dictionary.
+                // Any read or parse failure is logged, drops the stored content and starts from an
+                // empty dictionary.
+                PluginContext.Log.Error(String.Format("Couldn't read '{0}'", fileName), e);
                 data = new ConcurrentDictionary<Guid, StorageData>();
                 Save();
             }
