@@ -131,8 +131,7 @@ namespace Brarovo.Front.Api.WebServer.Auth {
 				var slotInDb =  context.Slots.SingleOrDefault(s => s.ClientId == localSlot.ClientId);
 				if (slotInDb != null) context.Slots.DeleteOnSubmit(slotInDb);
 
-				SlotWithStart hrefPage;
-				slots.TryRemove(localSlot.ClientId, out hrefPage);
+				slots.TryRemove(localSlot.ClientId, out _);
 			}
 			// All deletions are submitted together, once, after the loop.
 			context.SubmitChanges();
