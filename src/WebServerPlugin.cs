@@ -19,7 +19,6 @@ using Brarovo.Front.Api.Data.Common;
 using Brarovo.Front.Api.WebServer.Auth;
 using Brarovo.Front.Api.WebServer.Data;
 using Brarovo.Front.Api.WebServer.Repository;
-using IDisposable = System.IDisposable;
 
 namespace Brarovo.Front.Api.WebServer
 {
@@ -39,7 +38,7 @@ namespace Brarovo.Front.Api.WebServer
 			// from running while OpenAsync is still in progress.
 			startServerTask.Wait();
 			server.CloseAsync().Wait();
-			((IDisposable)server).Dispose();
+			server.Dispose();
 			PluginContext.Log.Info("Web server stopped.");
 			slotsManager.Dispose();
 			subscriptions?.Dispose();
@@ -158,17 +157,17 @@ namespace Brarovo.Front.Api.WebServer
 			}
 		}
 
-		private void BalancerNotification(string obj)
+		private void BalancerNotification(string message)
 		{
 			try
 			{
-				if(obj == null)
+				if(message == null)
 				{
 					PluginContext.Log.Warn("BalancerNotification: empty message");
 					return;
 				}
 				// This throws on invalid JSON or a non-object root, and the catch below logs it.
-				var notification = JObject.Parse(obj);
+				var notification = JObject.Parse(message);
 				if(notification == null)
 					return;
 
@@ -180,7 +179,7 @@ namespace Brarovo.Front.Api.WebServer
 					var storageData = new StorageData
 					{
 						KitchenOrderId = kitchenOrderId,
-						ExternalData = obj.ToString(),
+						ExternalData = message,
 						LastUpdate = DateTime.Now
 					};
 					Storage.AddOrUpdate(storageData);
