@@ -61,7 +61,7 @@ namespace Brarovo.Front.Api.WebServer.Data
                 Delivery = source is IDeliveryOrder ? Data.Delivery.GetUrl((IDeliveryOrder)source, request) : null,
 
                 OrderType = source.OrderType?.Name,
-                OrderServiceType = (OrderServiceTypes)(source.OrderType?.OrderServiceType.ConvertToWeb() ?? 0),
+                OrderServiceType = source.OrderType?.OrderServiceType.ConvertToWeb() ?? OrderServiceTypes.Common,
 
                 Url = GetUrl(source, request)
             };
