@@ -36,7 +36,7 @@ namespace Brarovo.Front.Api.WebServer.Data
             var urlHelper = new UrlHelper(request);
             var routeKeysHelper = new RouteHelperWithId { controller = "clients", id = id };
 
-            return new System.Uri(urlHelper.Link("DefaultApi", routeKeysHelper));
+            return new System.Uri(urlHelper.Link(RouteHelper.ApiName, routeKeysHelper));
         }
 
         public string Name { get; set; }

@@ -62,7 +62,7 @@ namespace Brarovo.Front.Api.WebServer.Data
             var urlHelper = new UrlHelper(request);
             var routeKeysHelper = new RouteHelperWithId { controller = "deliveries", id = id };
 
-            return new Uri(urlHelper.Link("DefaultApi", routeKeysHelper));
+            return new Uri(urlHelper.Link(RouteHelper.ApiName, routeKeysHelper));
         }
 
         public Uri Order { get; set; }

@@ -74,7 +74,7 @@ namespace Brarovo.Front.Api.WebServer.Data
         {
             var helper = new UrlHelper(request);
             var routeValueDictionary = new RouteHelperWithId { controller = "products", id = id };
-            string link = helper.Link("DefaultApi", routeValueDictionary);
+            string link = helper.Link(RouteHelper.ApiName, routeValueDictionary);
 
             return new Uri(link);
         }

@@ -45,7 +45,7 @@ namespace Brarovo.Front.Api.WebServer.Data
         {
             var helper = new UrlHelper(request);
             var routeValueDictionary = new RouteHelperWithId { controller = "productstockslists", id = id };
-            string link = helper.Link("DefaultApi", routeValueDictionary);
+            string link = helper.Link(RouteHelper.ApiName, routeValueDictionary);
 
             return new Uri(link);
         }

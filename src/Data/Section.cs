@@ -47,7 +47,7 @@ namespace Brarovo.Front.Api.WebServer.Data
             var urlHelper = new UrlHelper(request);
             var routeKeysHelper = new RouteHelperWithId { controller = "sections", id = id };
 
-            return new Uri(urlHelper.Link("DefaultApi", routeKeysHelper));
+            return new Uri(urlHelper.Link(RouteHelper.ApiName, routeKeysHelper));
         }
 
         public Guid Id { get; set; }
