@@ -24,7 +24,7 @@ namespace Brarovo.Front.Api.WebServer.Controller
 		[HttpGet]
 		public IQueryable<System.Collections.Generic.KeyValuePair<string, string>> GetOrderAllExternalData(Guid orderId, bool? isPublicOnly)
 		{
-			return this.repository.GetOrderAllExternalData(orderId, Convert.ToBoolean(isPublicOnly), base.Request).AsQueryable<System.Collections.Generic.KeyValuePair<string, string>>();
+			return this.repository.GetOrderAllExternalData(orderId, Convert.ToBoolean(isPublicOnly), base.Request).AsQueryable();
 		}
 
 		[HttpGet]
@@ -36,7 +36,7 @@ namespace Brarovo.Front.Api.WebServer.Controller
 		[HttpGet]
 		public IQueryable<System.Collections.Generic.KeyValuePair<string, string>> GetKitchenOrderAllExternalData(Guid kitchenOrderId, bool? isPublicOnly)
 		{
-			return this.repository.GetKitchenOrderAllExternalData(kitchenOrderId, Convert.ToBoolean(isPublicOnly), base.Request).AsQueryable<System.Collections.Generic.KeyValuePair<string, string>>();
+			return this.repository.GetKitchenOrderAllExternalData(kitchenOrderId, Convert.ToBoolean(isPublicOnly), base.Request).AsQueryable();
 		}
 
 		/// <summary>
@@ -51,7 +51,7 @@ namespace Brarovo.Front.Api.WebServer.Controller
 		[HttpGet]
 		public IQueryable<System.Collections.Generic.KeyValuePair<string, string>> GetKitchenOrderItemAllExternalData(Guid kitchenOrderId, Guid kitchenOrderItemId, bool? isPublicOnly)
 		{
-			return this.repository.GetKitchenOrderItemAllExternalData(kitchenOrderId, kitchenOrderItemId, Convert.ToBoolean(isPublicOnly), base.Request).AsQueryable<System.Collections.Generic.KeyValuePair<string, string>>();
+			return this.repository.GetKitchenOrderItemAllExternalData(kitchenOrderId, kitchenOrderItemId, Convert.ToBoolean(isPublicOnly), base.Request).AsQueryable();
 		}
 
 		/// <summary>
