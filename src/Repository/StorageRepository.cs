@@ -29,7 +29,7 @@ namespace Brarovo.Front.Api.WebServer.Repository
             try
             {
                 // A missing file is not an error: the store starts empty and nothing is read.
-                var filePath = System.IO.Path.Combine(PluginContext.Integration.GetDataStorageDirectoryPath(), fileName);
+                var filePath = Path.Combine(PluginContext.Integration.GetDataStorageDirectoryPath(), fileName);
                 if (!File.Exists(filePath))
                 {
                     data = new ConcurrentDictionary<Guid, StorageData>();
@@ -37,8 +37,8 @@ namespace Brarovo.Front.Api.WebServer.Repository
                 }
                 // A JSON null gives an empty array; duplicate KitchenOrderId values make
                 // ToDictionary throw, which lands in the catch.
-                data = new ConcurrentDictionary<System.Guid, StorageData>(
-                    (JsonConvert.DeserializeObject<StorageData[]>(System.IO.File.ReadAllText(filePath)) ??
+                data = new ConcurrentDictionary<Guid, StorageData>(
+                    (JsonConvert.DeserializeObject<StorageData[]>(File.ReadAllText(filePath)) ??
                     new StorageData[] { }).ToDictionary(o => o.KitchenOrderId));
             }
             catch (Exception e)
@@ -55,8 +55,8 @@ namespace Brarovo.Front.Api.WebServer.Repository
         {
             var items = data.Values.ToArray();
 
-            var fileName = System.IO.Path.Combine(PluginContext.Integration.GetDataStorageDirectoryPath(), StorageRepository.fileName);
-            File.WriteAllText(fileName, JsonConvert.SerializeObject(items));
+            var filePath = Path.Combine(PluginContext.Integration.GetDataStorageDirectoryPath(), fileName);
+            File.WriteAllText(filePath, JsonConvert.SerializeObject(items));
         }
 
         internal void AddOrUpdate(StorageData item)
